@@ -184,7 +184,7 @@ public class MainGame : MonoBehaviour {
 			}
 		}
 
-		if(m_bCanMove && !m_bMetalIsBoosting && (fHorizontal != 0.0f || fVertical != 0.0f)) {
+		if(m_bCanMove && !(m_bMetalIsBoosting && m_SelectedMarble == m_MetalMarble) && (fHorizontal != 0.0f || fVertical != 0.0f)) {
 			m_bStartTimerOnMove = false;
 			Vector3 vPush = m_MarbleFollowCam.transform.forward * fVertical + m_MarbleFollowCam.transform.right * fHorizontal;
 			m_SelectedMarble.rigidbody.AddForce(vPush * MOVE_FORCE);
@@ -201,6 +201,17 @@ public class MainGame : MonoBehaviour {
 		}
 
 		UpdateSpecials();
+
+		// A marble that falls below the level's low point dies
+		if(m_bPaperInLevel && m_PaperMarble.transform.position.y < m_fCurrentLevelLowPoint) {
+			KillAMarble(MarbleType.PAPER);
+		}
+		if(m_bRubberInLevel && m_RubberMarble.transform.position.y < m_fCurrentLevelLowPoint) {
+			KillAMarble(MarbleType.RUBBER);
+		}
+		if(m_bMetalInLevel && m_MetalMarble.transform.position.y < m_fCurrentLevelLowPoint) {
+			KillAMarble(MarbleType.METAL);
+		}
 
 		if((!m_bPaperInLevel || m_bPaperAtEnd) && (!m_bRubberInLevel || m_bRubberAtEnd) && (!m_bMetalInLevel || m_bMetalAtEnd)) {
 			LevelComplete();
@@ -220,15 +231,18 @@ public class MainGame : MonoBehaviour {
 			m_vBoostDirection = m_MarbleFollowCam.transform.forward;
 		}
 		if(m_bMetalIsBoosting) {
+			// A caller may end the boost early by zeroing the timer
 			m_fMetalBoostTimer -= Time.deltaTime;
 			m_fBoostStopDelay -= Time.deltaTime;
-			Vector3 vVelocity = m_vBoostDirection * m_fMetalBoostSpeed;
-			vVelocity.y = m_MetalMarble.rigidbody.velocity.y;
-			m_MetalMarble.rigidbody.velocity = vVelocity;
 			if(m_fMetalBoostTimer <= 0.0f) {
 				m_bMetalIsBoosting = false;
 				m_fMetalBoostTimer = 0.8f;
 				m_fBoostStopDelay = 0.1f;
+			}
+			else {
+				Vector3 vVelocity = m_vBoostDirection * m_fMetalBoostSpeed;
+				vVelocity.y = m_MetalMarble.rigidbody.velocity.y;
+				m_MetalMarble.rigidbody.velocity = vVelocity;
 			}
 		}
 		else if(!m_bMetalCanBoost) {
