@@ -202,17 +202,6 @@ public class MainGame : MonoBehaviour {
 
 		UpdateSpecials();
 
-		// A marble that falls below the level's low point dies
-		if(m_bPaperInLevel && m_PaperMarble.transform.position.y < m_fCurrentLevelLowPoint) {
-			KillAMarble(MarbleType.PAPER);
-		}
-		if(m_bRubberInLevel && m_RubberMarble.transform.position.y < m_fCurrentLevelLowPoint) {
-			KillAMarble(MarbleType.RUBBER);
-		}
-		if(m_bMetalInLevel && m_MetalMarble.transform.position.y < m_fCurrentLevelLowPoint) {
-			KillAMarble(MarbleType.METAL);
-		}
-
 		if((!m_bPaperInLevel || m_bPaperAtEnd) && (!m_bRubberInLevel || m_bRubberAtEnd) && (!m_bMetalInLevel || m_bMetalAtEnd)) {
 			LevelComplete();
 		}

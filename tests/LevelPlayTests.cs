@@ -156,10 +156,6 @@ public class LevelPlayTests
 		Assert.Equal(new Vector3(-3, 1, 20), g2.m_PaperMarble.transform.position);
 		Assert.Equal(new Vector3(0, 1, 20), g2.m_RubberMarble.transform.position);
 		Assert.Equal(new Vector3(3, 1, 20), g2.m_MetalMarble.transform.position);
-		// A fall below the level's low point kills too
-		g2.m_MetalMarble.transform.position = new Vector3(3, -30, 20);
-		World.Frames(2);
-		Assert.NotSame(g2, MainGame.GetInstance());
 		MainGame.m_bStartLevelFromCheckpoint = false;
 	}
 
