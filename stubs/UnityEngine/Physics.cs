@@ -146,7 +146,7 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance); }
 
-		/// <summary>Nearest hit on the bounds of enabled colliders, skipping the Ignore Raycast layer (2).</summary>
+		/// <summary>Nearest hit on the bounds of enabled colliders, skipping the Ignore Raycast layer (2) and colliders around the origin.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)
 		{
 			hit = new RaycastHit();
@@ -175,11 +175,11 @@ namespace UnityEngine
 						tFar = Math.Min(tFar, t2);
 						bMiss = tNear > tFar;
 					}
-					if (bMiss || tNear >= hit.distance) continue;
+					if (bMiss || iAxis < 0 || tNear >= hit.distance) continue;
 					hit.distance = tNear;
 					hit.point = origin + direction * tNear;
 					hit.collider = c;
-					hit.normal = iAxis < 0 ? -direction : new Vector3(iAxis == 0 ? -Math.Sign(direction.x) : 0, iAxis == 1 ? -Math.Sign(direction.y) : 0, iAxis == 2 ? -Math.Sign(direction.z) : 0);
+					hit.normal = new Vector3(iAxis == 0 ? -Math.Sign(direction.x) : 0, iAxis == 1 ? -Math.Sign(direction.y) : 0, iAxis == 2 ? -Math.Sign(direction.z) : 0);
 				}
 			}
 			return hit.collider != null;
