@@ -3,7 +3,8 @@ using Xunit;
 
 public class CameraTests
 {
-	/// <summary>A level: MainGame with the button sounds, a rubber marble and the main camera orbiting it.</summary>
+	/// <summary>A level: MainGame with the button sounds, a rubber marble and the main camera orbiting it,
+	/// with the menu's camera settings and the zoom at their defaults.</summary>
 	public static MainGame Level()
 	{
 		World.Reset();
@@ -97,6 +98,7 @@ public class CameraTests
 		World.Frames(3);
 		Assert.Equal(55, MouseOrbit.distance);
 		Near(Behind(game.m_RubberMarble, 80, 354), cam.position);
+		Level(); // settings back to their defaults for later tests
 	}
 
 	[Fact]

@@ -146,7 +146,7 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance); }
 
-		/// <summary>Nearest hit on the bounds of enabled colliders, skipping the Ignore Raycast layer (2) and colliders around the origin.</summary>
+		/// <summary>Nearest hit on the bounds of enabled colliders, skipping the Ignore Raycast layer (2) and, as in Unity, colliders the ray starts inside.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)
 		{
 			hit = new RaycastHit();
@@ -179,7 +179,7 @@ namespace UnityEngine
 					hit.distance = tNear;
 					hit.point = origin + direction * tNear;
 					hit.collider = c;
-					hit.normal = new Vector3(iAxis == 0 ? -Math.Sign(direction.x) : 0, iAxis == 1 ? -Math.Sign(direction.y) : 0, iAxis == 2 ? -Math.Sign(direction.z) : 0);
+					hit.normal = iAxis < 0 ? -direction : new Vector3(iAxis == 0 ? -Math.Sign(direction.x) : 0, iAxis == 1 ? -Math.Sign(direction.y) : 0, iAxis == 2 ? -Math.Sign(direction.z) : 0);
 				}
 			}
 			return hit.collider != null;
