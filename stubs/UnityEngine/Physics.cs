@@ -146,7 +146,7 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance); }
 
-		/// <summary>Nearest hit on the bounds of enabled colliders, skipping the Ignore Raycast layer (2).</summary>
+		/// <summary>Nearest hit on the bounds of enabled colliders, skipping the Ignore Raycast layer (2) and, as in Unity, colliders the ray starts inside.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)
 		{
 			hit = new RaycastHit();
@@ -175,7 +175,7 @@ namespace UnityEngine
 						tFar = Math.Min(tFar, t2);
 						bMiss = tNear > tFar;
 					}
-					if (bMiss || tNear >= hit.distance) continue;
+					if (bMiss || iAxis < 0 || tNear >= hit.distance) continue;
 					hit.distance = tNear;
 					hit.point = origin + direction * tNear;
 					hit.collider = c;
