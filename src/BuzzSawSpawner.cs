@@ -80,10 +80,12 @@ public class BuzzSawSpawner : MonoBehaviour
 
 	private IEnumerator hurlBlade(float waitTime)
 	{
+		// The next spawn replaces _newBlade before the wait ends, so the blade is kept here.
+		BuzzSaw blade = this._newBlade;
 		yield return new WaitForSeconds(waitTime);
-		this._newBlade.bHasLaunched = true;
-		this._newBlade.GetComponent<MeshCollider>().enabled = true;
-		this._newBlade.fTimeBeforeDestroy = _sawDisappearTime;
+		blade.bHasLaunched = true;
+		blade.GetComponent<MeshCollider>().enabled = true;
+		blade.fTimeBeforeDestroy = _sawDisappearTime;
 		float distance = Vector3.Distance(base.transform.position, MainGame.GetInstance().m_SelectedMarble.transform.position);
 		// Play only within 100 units of the selected marble and if not already playing; volume
 		// follows the global effects setting.
