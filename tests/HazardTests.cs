@@ -204,6 +204,7 @@ public class HazardTests
 		g.m_bMetalIsBoosting = g.m_bMetalCanBoost = true;
 		Host.Collide("Enter", idle.gameObject, Lvl.M, Vector3.forward, Vector3.zero);
 		Assert.False(g.m_bMetalIsBoosting || idle.bHasCollided);
+		idle.bHasLaunched = true;
 		Host.Collide("Enter", idle.gameObject, Lvl.R, Vector3.forward, Vector3.zero);
 		Assert.Equal(1, Host.PendingLevel);
 	}
