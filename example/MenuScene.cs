@@ -166,7 +166,7 @@ public static class MenuScene
 		if (box != null) box.isChecked = !box.isChecked;
 		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		string handler;
-		if (Handlers.TryGetValue(go.name, out handler)) Script.gameObject.SendMessage(handler);
+		if (Handlers.TryGetValue(go.name, out handler)) Script.gameObject.SendMessage(handler, SendMessageOptions.RequireReceiver);
 		return true;
 	}
 
@@ -174,7 +174,7 @@ public static class MenuScene
 	public static void Slide(string name, float value)
 	{
 		Get(name).GetComponent<UISlider>().sliderValue = value;
-		Script.gameObject.SendMessage(Handlers[name]);
+		Script.gameObject.SendMessage(Handlers[name], SendMessageOptions.RequireReceiver);
 	}
 
 	/// <summary>Runs the menu as a player would and prints what it shows.</summary>
@@ -224,7 +224,7 @@ public static class MenuScene
 	static string At() { return Time.time.ToString("0.0").PadLeft(4) + " s  "; }
 	static string Shown(GameObject go) { return go.active ? "shown" : "hidden"; }
 
-	static Resolution Res(int w, int h) { return new Resolution { width = w, height = h, refreshRate = 60 }; }
+	static Resolution Res(int w, int h) { return new Resolution { width = w, height = h }; }
 
 	static GameObject Node(string name, GameObject parent)
 	{

@@ -91,7 +91,7 @@ public class MenuTests
 		Assert.True(Menu.Shown("UILevelSelect") && Menu.Shown("LevelButton10"));
 		Assert.False(Menu.Shown("LevelButton11") || Menu.Shown("ChapterBackButton"));
 
-		Menu.Get("LevelButton02/LoadLevelButton").SendMessage("OnHover", true);
+		Menu.Get("LevelButton02/LoadLevelButton").SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
 		World.Frames(15);
 		Assert.Equal(1, Menu.Get("LevelButton02/LevelButtonGlow").GetComponent<UISlicedSprite>().alpha);
 		Assert.Equal(0, Menu.Get("LevelButton01/LevelButtonGlow").GetComponent<UISlicedSprite>().alpha);

@@ -221,20 +221,15 @@ namespace UnityEngine
 			foreach (Transform child in transform.m_Children) child.gameObject.CollectInChildren(list);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		/// <summary>Calls the named method, public or private, on every script of this object.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool bReceived = false;
 			foreach (Component c in m_Components.ToArray())
 			{
-				if (c is MonoBehaviour && !c.m_bDestroyed) bReceived |= Host.Call(c, methodName, value);
+				if (c is MonoBehaviour && !c.m_bDestroyed) Host.Call(c, methodName, value);
 			}
-			if (!bReceived && options == SendMessageOptions.RequireReceiver)
-				Debug.Log("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)
@@ -285,7 +280,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() where T : class { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return m_GameObject.GetComponentsInChildren<T>(); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
 
 		internal override void DestroyNow()
 		{
@@ -341,16 +335,9 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1); }
-
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			Host.s_Invokes.Add(new Host.PendingInvoke { m_Owner = this, m_strMethod = methodName, m_fTime = Time.time + time, m_fRepeat = repeatRate });
 		}
-	}
-
-	public static class Debug
-	{
-		public static void Log(object message) { Host.s_Log.Add(message == null ? "Null" : message.ToString()); }
 	}
 }

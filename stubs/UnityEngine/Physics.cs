@@ -5,8 +5,6 @@ using System;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	[Flags]
 	public enum RigidbodyConstraints
 	{
@@ -88,24 +86,10 @@ namespace UnityEngine
 
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); }
+		public void AddForce(Vector3 force) { if (!isKinematic) velocity += force * (Time.fixedDeltaTime / mass); }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+		public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque * (Time.fixedDeltaTime / mass); }
 		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
-		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
-		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += Change(torque, mode); }
-
-		Vector3 Change(Vector3 v, ForceMode mode)
-		{
-			if (isKinematic) return Vector3.zero;
-			switch (mode)
-			{
-				case ForceMode.Force: return v * (Time.fixedDeltaTime / mass);
-				case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
-				case ForceMode.Impulse: return v / mass;
-				default: return v;
-			}
-		}
 	}
 
 	public class ConfigurableJoint : Component

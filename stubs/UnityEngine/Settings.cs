@@ -31,7 +31,7 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static partial class Screen
@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static bool fullScreen;
 		public static bool showCursor = true;
 		public static Resolution[] resolutions = new Resolution[0];
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
@@ -105,10 +105,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone;
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	/// <summary>Levels come from the host's scene list; a load clears the scene at the end of the frame and asks the host to build the new one.</summary>
 	public static partial class Application

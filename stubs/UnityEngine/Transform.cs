@@ -16,9 +16,7 @@ namespace UnityEngine
 		private Vector3 m_vLocalScale = Vector3.one;
 
 		public Vector3 localPosition { get { return m_vLocalPosition; } set { m_vLocalPosition = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_vLocalScale; } set { m_vLocalScale = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
