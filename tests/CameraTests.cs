@@ -36,7 +36,7 @@ public class CameraTests
 		return marble;
 	}
 
-	static void Near(Vector3 expected, Vector3 actual) { MovingPartsTests.Near(expected, actual); }
+	static void Near(Vector3 expected, Vector3 actual) { World.Near(expected, actual); }
 
 	static Vector3 Behind(GameObject marble, float pitch, float yaw)
 	{

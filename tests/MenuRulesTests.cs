@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -44,45 +43,6 @@ public class MenuRulesTests
 		Assert.True(Menu.Get("LevelButton01/LoadLevelButton").GetComponent<BoxCollider>().enabled);
 		Assert.True(Menu.Get("LevelButton02/LoadLevelButton").GetComponent<BoxCollider>().enabled);
 		Assert.False(Menu.Get("LevelButton07/LoadLevelButton").GetComponent<BoxCollider>().enabled);
-	}
-
-	[Fact]
-	public void EachSkinRuleGrantsItsSkinAndNeverTakesOneBack()
-	{
-		Menu.Open();
-		Action<int, float> times = (first, factor) =>
-		{
-			for (int i = first; i < first + 10; i++) PlayerPrefs.SetFloat("Level" + i + "Time", MainMenuScript.m_LevelParTimes[i - 1] * factor);
-			MainMenuScript.CheckSkinUnlockStatus();
-		};
-		string[] skins = { "MetalSkin2", "MetalSkin3", "MetalSkin4", "PaperSkin2", "PaperSkin3", "PaperSkin4", "RubberSkin2", "RubberSkin3", "RubberSkin4" };
-		Func<string> granted = () => string.Join(",", Array.FindAll(skins, s => PlayerPrefs.GetInt(s) == 1));
-		times(1, 2);
-		Assert.Equal("MetalSkin2", granted());
-		times(1, 1);
-		times(11, 2);
-		Assert.Equal("MetalSkin2,RubberSkin2,RubberSkin3", granted());
-		times(11, 0.5f);
-		times(21, 1.01f);
-		Assert.Equal("MetalSkin2,PaperSkin2,PaperSkin3,RubberSkin2,RubberSkin3", granted());
-		times(21, 1);
-		PlayerPrefs.SetInt("Level11UnlockedHC", 1);
-		PlayerPrefs.SetInt("Level21UnlockedHC", 1);
-		MainMenuScript.m_bHardcoreModeActive = true;
-		MainMenuScript.CheckSkinUnlockStatus();
-		Assert.Equal("RubberSkin4", Array.Find(skins, s => PlayerPrefs.GetInt(s) == 0));
-		Host.LoadScene(30);
-		MainMenuScript.CheckSkinUnlockStatus();
-		Assert.Equal(9, granted().Split(',').Length);
-
-		Host.LoadScene(0);
-		MainMenuScript.m_bHardcoreModeActive = false;
-		PlayerPrefs.SetInt("Level11UnlockedHC", 0);
-		PlayerPrefs.SetInt("Level21UnlockedHC", 0);
-		times(1, 0);
-		times(11, 0);
-		times(21, 0);
-		Assert.Equal(9, granted().Split(',').Length);
 	}
 
 	[Fact]

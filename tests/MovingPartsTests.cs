@@ -5,10 +5,7 @@ public class MovingPartsTests
 {
 	static Vector3 Angles(Component c) { return c.transform.eulerAngles; }
 
-	public static void Near(Vector3 expected, Vector3 actual)
-	{
-		Assert.True(Vector3.Distance(expected, actual) < 0.01f, actual.x + ", " + actual.y + ", " + actual.z);
-	}
+	static void Near(Vector3 expected, Vector3 actual) { World.Near(expected, actual); }
 
 	[Fact]
 	public void MoversPingPongPausingInRealSecondsAndFreezeWhilePausedOrInactive()

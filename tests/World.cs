@@ -40,4 +40,9 @@ static class World
 	}
 
 	public static void Frames(int count) { Host.Steps(count); }
+
+	public static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True(Vector3.Distance(expected, actual) < 0.01f, actual.x + ", " + actual.y + ", " + actual.z);
+	}
 }
