@@ -163,7 +163,7 @@ namespace UnityEngine
 					hit.distance = tNear;
 					hit.point = origin + direction * tNear;
 					hit.collider = c;
-					hit.normal = iAxis < 0 ? -direction : new Vector3(iAxis == 0 ? -Math.Sign(direction.x) : 0, iAxis == 1 ? -Math.Sign(direction.y) : 0, iAxis == 2 ? -Math.Sign(direction.z) : 0);
+					hit.normal = new Vector3(iAxis == 0 ? -Math.Sign(direction.x) : 0, iAxis == 1 ? -Math.Sign(direction.y) : 0, iAxis == 2 ? -Math.Sign(direction.z) : 0);
 				}
 			}
 			return hit.collider != null;
