@@ -36,8 +36,6 @@ public class CameraTests
 		return marble;
 	}
 
-	static void Near(Vector3 expected, Vector3 actual) { World.Near(expected, actual); }
-
 	static Vector3 Behind(GameObject marble, float pitch, float yaw)
 	{
 		return marble.transform.position + Quaternion.Euler(pitch, yaw, 0) * new Vector3(0, 5, -MouseOrbit.distance);
@@ -52,13 +50,13 @@ public class CameraTests
 		Transform cam = game.m_MainCamera.transform, follow = game.m_MarbleFollowCam.transform;
 		cam.eulerAngles = new Vector3(10, 30, 0);
 		World.Frames(1);
-		Near(new Vector3(20, 30, 0), cam.eulerAngles);
-		Near(Behind(game.m_RubberMarble, 20, 30), cam.position);
-		Near(new Vector3(0, 30, 0), follow.eulerAngles);
-		Near(Behind(game.m_RubberMarble, 0, 30), follow.position);
+		World.Near(new Vector3(20, 30, 0), cam.eulerAngles);
+		World.Near(Behind(game.m_RubberMarble, 20, 30), cam.position);
+		World.Near(new Vector3(0, 30, 0), follow.eulerAngles);
+		World.Near(Behind(game.m_RubberMarble, 0, 30), follow.position);
 		Host.PressButton("SwapMarbleUp");
 		World.Frames(1);
-		Near(Behind(metal, 20, 30), cam.position);
+		World.Near(Behind(metal, 20, 30), cam.position);
 	}
 
 	[Fact]
@@ -97,7 +95,7 @@ public class CameraTests
 		Host.SetAxis("Mouse ScrollWheel", -1);
 		World.Frames(3);
 		Assert.Equal(55, MouseOrbit.distance);
-		Near(Behind(game.m_RubberMarble, 80, 354), cam.position);
+		World.Near(Behind(game.m_RubberMarble, 80, 354), cam.position);
 		Level(); // settings back to their defaults for later tests
 	}
 
@@ -111,7 +109,7 @@ public class CameraTests
 		checkpoint.AddComponent<Checkpoint>().m_fDegreesToRotateCam = new Vector3(0, 90, 0);
 		World.Frames(1);
 		MainGame.m_bStartLevelFromCheckpoint = false;
-		Near(new Vector3(20, 90, 0), game.m_MainCamera.transform.eulerAngles);
+		World.Near(new Vector3(20, 90, 0), game.m_MainCamera.transform.eulerAngles);
 	}
 
 	[Fact]
@@ -127,15 +125,15 @@ public class CameraTests
 		demo.rotationCenter = World.Make("Center").transform;
 		demo.speed = 90;
 		World.Frames(60);
-		Near(new Vector3(30, 90, 0), controls.transform.eulerAngles);
-		Near(new Vector3(1, 4, 3) - controls.transform.forward * 10, controls.transform.position);
-		Near(new Vector3(0, 0, -10), demo.transform.position);
+		World.Near(new Vector3(30, 90, 0), controls.transform.eulerAngles);
+		World.Near(new Vector3(1, 4, 3) - controls.transform.forward * 10, controls.transform.position);
+		World.Near(new Vector3(0, 0, -10), demo.transform.position);
 		CFX_Demo_RotateCamera.rotating = false;
 		Host.SetAxis("Mouse ScrollWheel", 1);
 		World.Frames(2);
 		CFX_Demo_RotateCamera.rotating = true;
-		Near(new Vector3(1, 4, 3) - controls.transform.forward * 8, controls.transform.position);
-		Near(new Vector3(0, 0, -10), demo.transform.position);
+		World.Near(new Vector3(1, 4, 3) - controls.transform.forward * 8, controls.transform.position);
+		World.Near(new Vector3(0, 0, -10), demo.transform.position);
 	}
 
 	[Fact]
@@ -171,21 +169,21 @@ public class CameraTests
 		shadow.m_ObjectToFollow = paper;
 		World.Frames(1);
 		// the first frame takes the ground's top, 0.5, plus the projector's height
-		Near(new Vector3(3, 2.21175f, 4), shadow.transform.position);
+		World.Near(new Vector3(3, 2.21175f, 4), shadow.transform.position);
 		Assert.Equal(4.5f, projector.orthographicSize);
 		// a slow hop keeps the height; falling faster than 1 takes the ground's again
 		ground.transform.position = new Vector3(0, 1, 0);
 		paper.transform.position = new Vector3(5, 6, 4);
 		World.Frames(1);
-		Near(new Vector3(5, 2.21175f, 4), shadow.transform.position);
+		World.Near(new Vector3(5, 2.21175f, 4), shadow.transform.position);
 		paper.rigidbody.velocity = new Vector3(0, -5, 0);
 		game.m_fPaperCurrentScale = 1.5f;
 		World.Frames(1);
-		Near(new Vector3(5, 3.21175f, 4), shadow.transform.position);
+		World.Near(new Vector3(5, 3.21175f, 4), shadow.transform.position);
 		Assert.Equal(6.75f, projector.orthographicSize, 0.001f);
 		paper.transform.position = new Vector3(50, 6, 4);
 		World.Frames(1);
-		Near(new Vector3(50, 3.21175f, 4), shadow.transform.position);
+		World.Near(new Vector3(50, 3.21175f, 4), shadow.transform.position);
 		paper.rigidbody.velocity = new Vector3(0, -20, 0);
 		World.Frames(1);
 		Assert.Equal(10000, shadow.transform.position.y);

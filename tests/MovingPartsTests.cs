@@ -5,8 +5,6 @@ public class MovingPartsTests
 {
 	static Vector3 Angles(Component c) { return c.transform.eulerAngles; }
 
-	static void Near(Vector3 expected, Vector3 actual) { World.Near(expected, actual); }
-
 	[Fact]
 	public void MoversPingPongPausingInRealSecondsAndFreezeWhilePausedOrInactive()
 	{
@@ -23,19 +21,19 @@ public class MovingPartsTests
 		Time.timeScale = 0.5f;
 		// 0.1 a frame out past the end, then held there 0.5 real seconds: 30 frames, not 60
 		World.Frames(39);
-		Near(new Vector3(1.1f, 1.1f, -1.1f), go.transform.position);
+		World.Near(new Vector3(1.1f, 1.1f, -1.1f), go.transform.position);
 		World.Frames(5);
-		Near(new Vector3(0.65f, 0.65f, -0.65f), go.transform.position);
+		World.Near(new Vector3(0.65f, 0.65f, -0.65f), go.transform.position);
 		MainGame.GetInstance().m_bIsPaused = true;
 		World.Frames(5);
-		Near(new Vector3(0.65f, 0.65f, -0.65f), go.transform.position);
+		World.Near(new Vector3(0.65f, 0.65f, -0.65f), go.transform.position);
 		MainGame.GetInstance().m_bIsPaused = false;
 		mx.bActive = false;
 		World.Frames(5);
-		Near(new Vector3(0.65f, 0.15f, -0.15f), go.transform.position);
+		World.Near(new Vector3(0.65f, 0.15f, -0.15f), go.transform.position);
 		World.Frames(3);
 		// below the low end the pause starts again
-		Near(new Vector3(0.65f, -0.05f, 0.05f), go.transform.position);
+		World.Near(new Vector3(0.65f, -0.05f, 0.05f), go.transform.position);
 	}
 
 	[Fact]
@@ -89,13 +87,13 @@ public class MovingPartsTests
 		Time.timeScale = 0.5f;
 		World.Frames(60);
 		// the saw counts unscaled seconds, the others scaled ones
-		Near(new Vector3(0, 30, 0), Angles(rot));
-		Near(new Vector3(60, 0, 0), Angles(saw));
-		Near(new Vector3(0, 30, 90), Angles(auto));
+		World.Near(new Vector3(0, 30, 0), Angles(rot));
+		World.Near(new Vector3(60, 0, 0), Angles(saw));
+		World.Near(new Vector3(0, 30, 90), Angles(auto));
 		MainGame.GetInstance().m_bIsPaused = true;
 		World.Frames(10);
-		Near(new Vector3(0, 30, 0), Angles(rot));
-		Near(new Vector3(60, 0, 0), Angles(saw));
+		World.Near(new Vector3(0, 30, 0), Angles(rot));
+		World.Near(new Vector3(60, 0, 0), Angles(saw));
 	}
 
 	[Fact]
