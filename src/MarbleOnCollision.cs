@@ -948,16 +948,14 @@ public class MarbleOnCollision : MonoBehaviour {
 					// Cap the max speed
 					Vector3 vCurVel = m_PaperMarble.rigidbody.velocity;
 					// Speeds above 15 are scaled by at least 0.6. Example: x = 20 gives a factor
-					// of 0.75 and a result of 15. x = 30 gives 0.6 and a result of 18. For
-					// negative speeds the ratio is negative, so the factor is always 0.6 (x = -20
-					// gives -12).
+					// of 0.75 and a result of 15. x = 30 gives 0.6 and a result of 18.
 					if(Mathf.Abs(vCurVel.x) > 15.0f)
 					{
-						vCurVel.x *= Mathf.Max(0.6f, 15.0f/vCurVel.x);
+						vCurVel.x *= Mathf.Max(0.6f, 15.0f/Mathf.Abs(vCurVel.x));
 					}
 					if(Mathf.Abs(vCurVel.z) > 15.0f)
 					{
-						vCurVel.z *= Mathf.Max(0.6f, 15.0f/vCurVel.z);
+						vCurVel.z *= Mathf.Max(0.6f, 15.0f/Mathf.Abs(vCurVel.z));
 					}
 					
 					// Check if the fan's blow velocity has been set

@@ -125,6 +125,10 @@ public class ObjectBlockWind : MonoBehaviour
                     {
                         objectInFan = go;
                     }
+                    else
+                    {
+                        Distance = prevDist; //keep the closest so far
+                    }
                     ++index;
                 }
             }
@@ -140,6 +144,10 @@ public class ObjectBlockWind : MonoBehaviour
                     {
                         objectInFan = go;
                     }
+                    else
+                    {
+                        Distance = prevDist; //keep the closest so far
+                    }
                     ++index;
                 }
             }
@@ -149,7 +157,6 @@ public class ObjectBlockWind : MonoBehaviour
             {
                 if (bUseX)
                 {
-                    // Recomputed because the loop left Distance at the last key's value.
                     Distance = Mathf.Abs(objectInFan.transform.position.x - m_FansInLevel[i].collider.transform.position.x);
                 }
                 else

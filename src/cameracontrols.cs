@@ -36,12 +36,12 @@ public class CameraControls : MonoBehaviour
 
         float ScrollWheel = Input.GetAxis("Mouse ScrollWheel");
 
-        // One step per scroll tick in either direction. zoom has no bound, since MIN_ZOOM and
-        // MAX_ZOOM are never applied.
+        // One step per scroll tick in either direction, kept within MIN_ZOOM and MAX_ZOOM.
         if (ScrollWheel > 0.0f)
             zoom--;
         else if (ScrollWheel < 0.0f)
             zoom++;
+        zoom = Mathf.Clamp(zoom, MIN_ZOOM, MAX_ZOOM);
 
         if (target != null)
         {

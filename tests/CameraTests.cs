@@ -134,6 +134,8 @@ public class CameraTests
 		CFX_Demo_RotateCamera.rotating = true;
 		World.Near(new Vector3(1, 4, 3) - controls.transform.forward * 8, controls.transform.position);
 		World.Near(new Vector3(0, 0, -10), demo.transform.position);
+		World.Frames(10);
+		Assert.Equal(2, controls.zoom);
 	}
 
 	[Fact]

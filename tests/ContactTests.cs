@@ -167,11 +167,11 @@ public class ContactTests
 		Host.Trigger("Exit", p, h.gameObject);
 		Assert.False(g.m_bPaperBeingBlownHorizontal);
 
-		p.rigidbody.velocity = new Vector3(20, 1, -20);
+		p.rigidbody.velocity = new Vector3(30, 1, -20);
 		v.m_vBlowVelocity = new Vector3(0, 25, 0);
 		Host.Trigger("Stay", p, v.gameObject);
 		Assert.True(g.m_bPaperBeingBlownVertical);
-		Assert.Equal(new Vector3(15, 25, -12), p.rigidbody.velocity);
+		Assert.Equal(new Vector3(18, 25, -15), p.rigidbody.velocity);
 		v.m_bIsActive = false;
 		p.rigidbody.velocity = Vector3.one;
 		Host.Trigger("Stay", p, v.gameObject);

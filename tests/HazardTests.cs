@@ -306,6 +306,10 @@ public class HazardTests
 		Assert.Equal(new Vector3(4, 10, 4), box.size);
 		Assert.Equal(new Vector3(0, 5, 0), box.center);
 		Assert.True(wind.maxEnergy == 2 && wind.minEnergy == 2 && fan.m_ObjectsInFan.Count == 0);
+		// the closest blocker cuts the fan, whatever the order they are listed in
+		foreach (float z in new[] { 5f, 5.4f, 5.2f }) Lvl.Obj("Crate", 0, 0, z).AddComponent<ObjectBlockWind>();
+		World.Frames(1);
+		Assert.Equal(5, box.size.y);
 	}
 
 	[Fact]
