@@ -100,7 +100,7 @@ public static class MenuScene
 		GameObject controls = Node("ControlsElements", options);
 		Checkboxes(controls, "HoldMouseCheckBox", "InvertVertCheckBox", "InvertHorCheckBox");
 		Sliders(controls, "HorSensSlider", "VertSensSlider");
-		Buttons(Node("UICreditsMenu", ui), "CreditsBackButton");
+		Buttons(Node("UICreditsMenu", options.transform.parent.gameObject), "CreditsBackButton");
 
 		GameObject skins = Node("UISkinsMenu", ui);
 		Buttons(skins, "SkinsBackButton");

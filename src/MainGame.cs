@@ -327,7 +327,10 @@ public class MainGame : MonoBehaviour {
 		if(fBest <= 0.0f || m_fLevelTime < fBest) {
 			PlayerPrefs.SetFloat("Level" + iLevel + "Time", m_fLevelTime);
 		}
-		PlayerPrefs.SetInt("Level" + (iLevel + 1) + (MainMenuScript.m_bHardcoreModeActive ? "UnlockedHC" : "Unlocked"), 1);
+		// Hardcore progress keys exist only in the full version
+		if(!MainMenuScript.m_bHardcoreModeActive || !MainMenuScript.g_bIsDemoVersion) {
+			PlayerPrefs.SetInt("Level" + (iLevel + 1) + (MainMenuScript.m_bHardcoreModeActive ? "UnlockedHC" : "Unlocked"), 1);
+		}
 		if(!MainMenuScript.g_bIsDemoVersion) {
 			MainMenuScript.CheckSkinUnlockStatus();
 		}

@@ -1170,7 +1170,6 @@ public class MainMenuScript : MonoBehaviour {
 		
 		if(m_bControllerLastMoved) {
 			UICamera.selectedObject = GameObject.Find("LoginUserBtn");
-			GameObject.Find("LoginUserBtn").GetComponent<UIInput>().selected = true;;
 		}
 
 	}
@@ -1424,12 +1423,12 @@ public class MainMenuScript : MonoBehaviour {
 				LoadLevelButtonHover(m_ActiveLevelButton, true);
 			}
 			else if(m_iCurrentSelectScreenPage==2) {
-				// Selects the first level unlocked in normal mode, starting from the chapter's
+				// Selects the first level unlocked in the current mode, starting from the chapter's
 				// first button. If none is found, m_ActiveLevelButton keeps its earlier value.
 				int i = m_iLevelsInChapter1;
 				int iLevelNum = i+1;
 				for(int j = i; j<m_LevelSelectButtons.Count; j++) {
-					if(PlayerPrefs.GetInt("Level" + iLevelNum + "Unlocked")>0) {
+					if(PlayerPrefs.GetInt("Level" + iLevelNum + (m_bHardcoreModeActive ? "UnlockedHC" : "Unlocked"))>0) {
 						m_ActiveLevelButton = m_LevelSelectButtons[i].transform.FindChild("LoadLevelButton").gameObject;
 						LoadLevelButtonHover(m_ActiveLevelButton, true);
 						break;
@@ -1442,7 +1441,7 @@ public class MainMenuScript : MonoBehaviour {
 				int i = m_iLevelsInChapter1+m_iLevelsInChapter2;
 				int iLevelNum = i+1;
 				for(int j = i; j<m_LevelSelectButtons.Count; j++) {
-					if(PlayerPrefs.GetInt("Level" + iLevelNum + "Unlocked")>0) {
+					if(PlayerPrefs.GetInt("Level" + iLevelNum + (m_bHardcoreModeActive ? "UnlockedHC" : "Unlocked"))>0) {
 						m_ActiveLevelButton = m_LevelSelectButtons[i].transform.FindChild("LoadLevelButton").gameObject;
 						LoadLevelButtonHover(m_ActiveLevelButton, true);
 						break;
@@ -2158,12 +2157,12 @@ public class MainMenuScript : MonoBehaviour {
 			if(bCanGoForward) {
 				bCanGoForward = false;
 
-				// Searches forward from the next button for a level unlocked in normal mode.
+				// Searches forward from the next button for a level unlocked in the current mode.
 				// Reaching the end of the list leaves index equal to Count.
 				int index = m_LevelSelectButtons.IndexOf(m_ActiveLevelButton.transform.parent.gameObject) + 1;
 				int iLevelNum = index+1;
 				for(int j = index; j<m_LevelSelectButtons.Count; j++) {
-					if(PlayerPrefs.GetInt("Level" + iLevelNum + "Unlocked")>0) {
+					if(PlayerPrefs.GetInt("Level" + iLevelNum + (m_bHardcoreModeActive ? "UnlockedHC" : "Unlocked"))>0) {
 						break;
 					}
 					index++;
@@ -2196,7 +2195,7 @@ public class MainMenuScript : MonoBehaviour {
 				int index = m_LevelSelectButtons.IndexOf(m_ActiveLevelButton.transform.parent.gameObject) - 1;
 				int iLevelNum = index+1;
 				for(int j = index; j>0; j--) {
-					if(PlayerPrefs.GetInt("Level" + iLevelNum + "Unlocked")>0) {
+					if(PlayerPrefs.GetInt("Level" + iLevelNum + (m_bHardcoreModeActive ? "UnlockedHC" : "Unlocked"))>0) {
 						break;
 					}
 					index--;

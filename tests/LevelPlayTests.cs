@@ -168,7 +168,7 @@ public class LevelPlayTests
 		Enter(g, "Endpoint");
 		World.Frames(1);
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("Level1Time"));
-		// Level 11 opened in hardcore would grant a paper skin in the full version only
+		// a hardcore win opens nothing in the demo
 		g = Load(10, true);
 		PlayerPrefs.SetFloat("Level10Time", 100);
 		Roll(60);
@@ -176,9 +176,7 @@ public class LevelPlayTests
 		World.Frames(1);
 		MainMenuScript.m_bHardcoreModeActive = false;
 		Assert.InRange(PlayerPrefs.GetFloat("Level10Time"), 0.95f, 1.05f);
-		Assert.Equal(1, PlayerPrefs.GetInt("Level11UnlockedHC"));
-		Assert.False(PlayerPrefs.HasKey("Level11Unlocked"));
+		Assert.False(PlayerPrefs.HasKey("Level11UnlockedHC") || PlayerPrefs.HasKey("Level11Unlocked"));
 		Assert.False(PlayerPrefs.HasKey("PaperSkin4"));
-		Assert.True(MainMenuScript.g_bIsDemoVersion);
 	}
 }

@@ -164,6 +164,15 @@ public class MenuRulesTests
 		Assert.Equal("LevelButton11", Menu.Selected());
 		Menu.Stick(-1);
 		Assert.Equal("LevelButton11", Menu.Selected());
+
+		// in hardcore only level 1 is open in the demo
+		Menu.Open();
+		MenuScene.Click("PlayButton");
+		MenuScene.Click("HCModeButton");
+		Menu.Stick(1);
+		Assert.Equal("LevelButton01", Menu.Selected());
+		Menu.Press("XboxRightBumper");
+		Assert.Equal("LevelButton01", Menu.Selected());
 	}
 
 	[Fact]

@@ -140,9 +140,10 @@ public class MenuTests
 		Assert.False(Menu.Shown("OptionsPanel"));
 		MenuScene.Click("CreditsBackButton");
 		Assert.True(Menu.Shown("OptionsPanel") && Menu.Shown("AudioElements"));
+		MenuScene.Click("CreditsButton");
 		Menu.Press("MenuGoBack");
 		Assert.True(Menu.Shown("UIMainMenu"));
-		Assert.False(Menu.Shown("UIOptionsMenu"));
+		Assert.False(Menu.Shown("UIOptionsMenu") || Menu.Shown("UICreditsMenu"));
 		Assert.Contains("f\tMenuMusicVolume\t0.5", File.ReadAllText(Menu.Prefs));
 	}
 
@@ -213,9 +214,9 @@ public class MenuTests
 		Assert.True(Menu.Get("Login_Username").GetComponent<UIInput>().selected);
 		MenuScene.Click("LoginOkBtn");
 		Assert.Equal("TEST", Menu.Label("Username").text);
-		MainMenuScript.m_bControllerLastMoved = false;
 		MenuScene.Click("LoginCancelBtn");
 		Assert.True(Menu.Shown("BeforeUser"));
+		Assert.Equal("LoginUserBtn", UICamera.selectedObject.name);
 		MainMenuScript.m_bControllerLastMoved = true;
 		MenuScene.Click("NewUserBtn");
 		Assert.False(Menu.Shown("BeforeUser"));
