@@ -18,17 +18,14 @@ public class iTween : MonoBehaviour
 		Start(target, "move", position, true, true, true, time, 0);
 	}
 
-	/// <summary>Takes "position" or any of "x", "y", "z", with "time" and "delay" in seconds.</summary>
+	/// <summary>Takes "z", with "time" and "delay" in seconds.</summary>
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
-		Vector3 to = args.Contains("position") ? (Vector3)args["position"] : Vector3.zero;
-		bool bAll = args.Contains("position");
-		if (args.Contains("x")) to.x = Convert.ToSingle(args["x"]);
-		if (args.Contains("y")) to.y = Convert.ToSingle(args["y"]);
+		Vector3 to = Vector3.zero;
 		if (args.Contains("z")) to.z = Convert.ToSingle(args["z"]);
 		float time = args.Contains("time") ? Convert.ToSingle(args["time"]) : 1;
 		float delay = args.Contains("delay") ? Convert.ToSingle(args["delay"]) : 0;
-		Start(target, "move", to, bAll || args.Contains("x"), bAll || args.Contains("y"), bAll || args.Contains("z"), time, delay);
+		Start(target, "move", to, false, false, args.Contains("z"), time, delay);
 	}
 
 	public static void ScaleTo(GameObject target, Vector3 scale, float time)

@@ -10,10 +10,10 @@ namespace UnityEngine
 	{
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
 		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezeRotation = 112, FreezeAll = 126
 	}
 
-	public enum ConfigurableJointMotion { Locked, Limited, Free }
+	public enum ConfigurableJointMotion { Limited = 1 }
 
 	public class PhysicMaterial : Object { }
 
@@ -94,7 +94,7 @@ namespace UnityEngine
 
 	public class ConfigurableJoint : Component
 	{
-		public ConfigurableJointMotion angularXMotion, angularYMotion, angularZMotion;
+		public ConfigurableJointMotion angularXMotion, angularZMotion;
 	}
 
 	public struct ContactPoint
@@ -112,7 +112,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public struct RaycastHit
@@ -128,7 +127,6 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance); }
 
 		/// <summary>Nearest hit on the bounds of enabled colliders, skipping the Ignore Raycast layer (2) and, as in Unity, colliders the ray starts inside.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)

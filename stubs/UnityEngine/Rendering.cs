@@ -50,8 +50,6 @@ namespace UnityEngine
 		private Material m_Material;
 		private bool m_bOwnInstance;
 
-		public bool enabled = true;
-
 		/// <summary>The renderer's own copy of its material, made on first read.</summary>
 		public Material material
 		{
@@ -67,7 +65,7 @@ namespace UnityEngine
 			set { m_Material = value; m_bOwnInstance = false; }
 		}
 
-		public Material sharedMaterial { get { return m_Material; } set { material = value; } }
+		public Material sharedMaterial { get { return m_Material; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -142,8 +140,7 @@ namespace UnityEngine
 	public struct Particle
 	{
 		public Vector3 position, velocity;
-		public float energy, startEnergy, size;
-		public Color color;
+		public float energy, startEnergy;
 	}
 
 	/// <summary>The legacy emitter: particles read as a copy and written back whole.</summary>
@@ -151,7 +148,6 @@ namespace UnityEngine
 	{
 		private List<Particle> m_Particles = new List<Particle>();
 
-		public bool enabled = true;
 		public bool emit = true;
 		public float minEnergy = 1, maxEnergy = 1;
 
@@ -165,7 +161,7 @@ namespace UnityEngine
 			for (int i = 0; i < count; i++)
 			{
 				float e = Random.Range(minEnergy, maxEnergy);
-				m_Particles.Add(new Particle { position = transform.position, energy = e, startEnergy = e, size = 1, color = Color.white });
+				m_Particles.Add(new Particle { position = transform.position, energy = e, startEnergy = e });
 			}
 		}
 
@@ -203,10 +199,8 @@ namespace UnityEngine
 	/// <summary>Records each label and button drawn; a button reports the click the host queued for its text.</summary>
 	public static partial class GUI
 	{
-		public static void Label(Rect position, string text) { s_Drawn.Add(text); }
 		public static void Label(Rect position, string text, GUIStyle style) { s_Drawn.Add(text); }
 
-		public static bool Button(Rect position, string text) { return Button(position, text, null); }
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
 			s_Drawn.Add(text);
