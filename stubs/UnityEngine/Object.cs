@@ -221,13 +221,15 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
-		/// <summary>Calls the named method, public or private, on every script of this object.</summary>
+		/// <summary>Calls the named method, public or private, on every script of this object; with RequireReceiver, none having it is an error.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
+			bool bReceived = false;
 			foreach (Component c in m_Components.ToArray())
 			{
-				if (c is MonoBehaviour && !c.m_bDestroyed) Host.Call(c, methodName, value);
+				if (c is MonoBehaviour && !c.m_bDestroyed) bReceived |= Host.Call(c, methodName, value);
 			}
+			if (!bReceived && options == SendMessageOptions.RequireReceiver) throw new MissingMethodException("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)
