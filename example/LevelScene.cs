@@ -47,10 +47,16 @@ public static class LevelScene
 		foreach (string clip in s_Sounds)
 		{
 			AudioSource source = Child(root, clip + "Sound").AddComponent<AudioSource>();
-			source.clip = new AudioClip { name = clip };
+			source.clip = new AudioClip { name = clip, length = 1 };
 			source.volume = 0.5f;
+			source.loop = clip == "wind" || clip == "fire" || clip == "electric";
 		}
-		foreach (string effect in s_Effects) Child(root, effect).AddComponent<ParticleSystem>();
+		foreach (string effect in s_Effects)
+		{
+			ParticleSystem system = Child(root, effect).AddComponent<ParticleSystem>();
+			system.loop = effect == "ElectricBall";
+			system.duration = 2;
+		}
 		Child(root, "waterSplashMedium").AddComponent<ParticleEmitter>();
 	}
 

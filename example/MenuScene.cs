@@ -130,10 +130,11 @@ public static class MenuScene
 		menu.m_MetalMaterials = metal;
 		menu.m_CameraStartPos = CameraStartPos;
 		menu.m_CameraFlyToPos = CameraFlyToPos;
-		menu.m_MenuSong = Sound("MenuSong", cam, 0.8f);
-		menu.m_UnlockLevelsSound = Sound("UnlockLevels", cam, 1);
-		menu.m_ChapterChangeSound = Sound("ChapterChange", cam, 1);
-		menu.m_SplashScreenSound = Sound("SplashScreen", cam, 1);
+		menu.m_MenuSong = Sound("MenuSong", cam, 0.8f, 120);
+		menu.m_MenuSong.loop = true;
+		menu.m_UnlockLevelsSound = Sound("UnlockLevels", cam, 1, 2);
+		menu.m_ChapterChangeSound = Sound("ChapterChange", cam, 1, 1);
+		menu.m_SplashScreenSound = Sound("SplashScreen", cam, 1, 5);
 		menu.m_LevelThumbnails = new Texture[30];
 		for (int i = 0; i < 30; i++) menu.m_LevelThumbnails[i] = new Texture2D { name = "Level" + (i + 1).ToString("00") + "Thumb" };
 	}
@@ -298,10 +299,10 @@ public static class MenuScene
 		return go;
 	}
 
-	static AudioSource Sound(string name, GameObject parent, float volume)
+	static AudioSource Sound(string name, GameObject parent, float volume, float length)
 	{
 		AudioSource source = Node(name, parent).AddComponent<AudioSource>();
-		source.clip = new AudioClip { name = name };
+		source.clip = new AudioClip { name = name, length = length };
 		source.volume = volume;
 		return source;
 	}

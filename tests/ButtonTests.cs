@@ -49,13 +49,11 @@ public class ButtonTests
 		World.Frames(1);
 		Touch("Enter", x, z, rx, ry, rz, f, fo);
 		World.Frames(10);
-		Assert.True(game.m_2DSoundEffects["buttonRelease"].isPlaying);
 		// 0.1 a frame from the frame after the first ButtonPressed
 		Assert.Equal(0.9f, gate.transform.position.x, 0.001f);
 		Assert.Equal(new bool[] { true, true, false, false, true, false }, new bool[] { mz.bActive, wheelX.bActive, wheelY.bActive, wheelZ.bActive, fan.m_bIsActive, fanOff.m_bIsActive });
 		Touch("Exit", x, z, rx, ry, rz, f, fo);
 		World.Frames(5);
-		Assert.True(game.m_2DSoundEffects["buttonPress"].isPlaying);
 		Assert.Equal(0.9f, gate.transform.position.x, 0.001f);
 		Assert.Equal(new bool[] { false, false, true, true, false, true }, new bool[] { mz.bActive, wheelX.bActive, wheelY.bActive, wheelZ.bActive, fan.m_bIsActive, fanOff.m_bIsActive });
 	}

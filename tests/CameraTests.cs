@@ -14,7 +14,7 @@ public class CameraTests
 		{
 			GameObject sound = World.Make(clip);
 			sound.transform.parent = game.transform;
-			sound.AddComponent<AudioSource>().clip = new AudioClip { name = clip };
+			sound.AddComponent<AudioSource>().clip = new AudioClip { name = clip, length = 1 };
 		}
 		game.m_RubberMarble = Marble("Rubber Marble", 0, 1, 0);
 		game.m_bRubberInLevel = true;

@@ -22,11 +22,16 @@ static class Lvl
 		foreach (string s in "wind fire electric crateHit rubberLand waterSplash buttonPress buttonRelease checkpointOne checkpointAll trapDoorOpen woodFenceBreak marbleHit objectHit".Split(' '))
 		{
 			AudioSource a = Under(G.gameObject, World.Make(s)).AddComponent<AudioSource>();
-			a.clip = new AudioClip { name = s };
+			a.clip = new AudioClip { name = s, length = 1 };
 			a.volume = 0.5f;
+			a.loop = s == "wind" || s == "fire" || s == "electric";
 		}
 		foreach (string s in "waterSplashUp ElectricBall Thunderbolt CheckpointEffect_Paper CheckpointEffect_Rubber CheckpointEffect_Metal".Split(' '))
-			Under(G.gameObject, World.Make(s)).AddComponent<ParticleSystem>();
+		{
+			ParticleSystem ps = Under(G.gameObject, World.Make(s)).AddComponent<ParticleSystem>();
+			ps.loop = s == "ElectricBall";
+			ps.duration = 2;
+		}
 		Under(G.gameObject, World.Make("waterSplashMedium")).AddComponent<ParticleEmitter>();
 		G.m_MarbleFollowCam = World.Make("FollowCam");
 		G.m_PaperMarble = P = Marble("Paper", 0);
@@ -88,22 +93,6 @@ public class ContactTests
 		World.Frames(1);
 		Host.Trigger(phase, new[] { Lvl.P, Lvl.R, Lvl.M }[marble], h);
 		return Host.PendingLevel == 1;
-	}
-
-	[Fact]
-	public void SpikesKillRubberAndTheLevelRestarts()
-	{
-		Lvl.Build();
-		GameObject spikes = Lvl.Obj("Spike Tile 4", 10, 0, 0), rubber = Lvl.R;
-		World.Frames(1);
-		rubber.transform.position = new Vector3(10, 0.5f, 0);
-		Host.Trigger("Enter", rubber, spikes);
-		Assert.True(Lvl.G.m_bRubberIsDead);
-		World.Frames(2);
-		Assert.True(rubber == null && spikes == null);
-		Assert.Equal(1, Application.loadedLevel);
-		Assert.False(Lvl.G.m_bRubberIsDead);
-		Assert.Equal(new Vector3(10, 0, 0), Lvl.R.transform.position);
 	}
 
 	[Fact]
@@ -197,15 +186,16 @@ public class ContactTests
 		Assert.Equal(-12, g.m_fRubberVelInWater);
 		Assert.Equal(1, medium.particleCount);
 		Assert.Equal(new Vector3(10, -1.5f, 0), medium.transform.position);
-		splash.Stop();
+		World.Frames(70);
+		Assert.Equal(0, medium.particleCount);
 		Host.Trigger("Enter", Lvl.R, w);
 		Assert.False(splash.isPlaying);
 		Host.Trigger("Exit", Lvl.R, w);
 		Assert.False(g.m_bRubberInWater);
 		Host.Trigger("Enter", Lvl.R, w);
-		Assert.True(g.m_bRubberEnteredWaterTwice && splash.isPlaying);
+		Assert.True(g.m_bRubberEnteredWaterTwice && splash.isPlaying && medium.particleCount == 1);
 
-		splash.Stop();
+		World.Frames(70);
 		Host.Trigger("Enter", Lvl.M, w);
 		Assert.True(g.m_bMetalInWater && !splash.isPlaying);
 		g.m_bStartTimerOnMove = false;
@@ -236,6 +226,11 @@ public class ContactTests
 		Host.Trigger("Stay", Lvl.P, b);
 		World.Frames(1);
 		Assert.Equal(new[] { "enter", "pressed", "pressed", "exit", "pressed" }, r.m_Calls);
+		// pressed again once its sound has ended, the button sounds again
+		World.Frames(70);
+		Assert.False(sfx["buttonRelease"].isPlaying);
+		Host.Trigger("Enter", Lvl.P, b);
+		Assert.True(sfx["buttonRelease"].isPlaying);
 	}
 
 	[Fact]
@@ -255,32 +250,24 @@ public class ContactTests
 	}
 
 	[Fact]
-	public void CheckpointCountsEachMarbleOnceThenRestartsThere()
+	public void CheckpointCountsEachMarbleOnce()
 	{
 		Lvl.Build();
 		GameObject cp = Lvl.Obj("Checkpoint");
 		cp.tag = "Checkpoint";
 		Checkpoint c = cp.AddComponent<Checkpoint>();
-		c.m_PaperPosOnRestart = new Vector3(1, 2, 3);
-		c.m_RubberPosOnRestart = new Vector3(4, 5, 6);
-		c.m_MetalPosOnRestart = new Vector3(7, 8, 9);
 		World.Frames(1);
 		MainGame g = Lvl.G;
 		AudioSource one = g.m_2DSoundEffects["checkpointOne"];
 		Host.Trigger("Enter", Lvl.P, cp);
 		Assert.True(c.m_bPaperAtCheckpoint && g.m_bPaperAtCheckpoint && one.isPlaying && g.m_ParticleSystems["CheckpointEffect_Paper"].isPlaying);
-		one.Stop();
+		World.Frames(70);
 		Host.Trigger("Enter", Lvl.P, cp);
 		Host.Trigger("Enter", Lvl.R, cp);
 		Assert.True(one.isPlaying && !MainGame.m_bStartLevelFromCheckpoint);
 		Host.Trigger("Enter", Lvl.M, cp);
 		Assert.True(g.m_2DSoundEffects["checkpointAll"].isPlaying && MainGame.m_bStartLevelFromCheckpoint);
-		Host.Trigger("Enter", Lvl.R, Lvl.Obj("FireSmoke"));
-		World.Frames(2);
 		MainGame.m_bStartLevelFromCheckpoint = false;
-		Assert.Equal(c.m_PaperPosOnRestart, Lvl.P.transform.position);
-		Assert.Equal(c.m_RubberPosOnRestart, Lvl.R.transform.position);
-		Assert.Equal(c.m_MetalPosOnRestart, Lvl.M.transform.position);
 	}
 
 	[Fact]

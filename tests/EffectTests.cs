@@ -38,16 +38,13 @@ public class EffectTests
 		World.Frames(1);
 		Particle[] p = emitter.particles;
 		Assert.Equal(7, p.Length);
-		for (int i = 0; i < 7; i++)
-		{
-			Assert.InRange(p[i].velocity.x * (i % 2 == 0 ? -1 : 1), 0.05f, 0.3f);
-			p[i].energy = 0;
-		}
-		emitter.particles = p;
-		World.Frames(20);
+		for (int i = 0; i < 7; i++) Assert.InRange(p[i].velocity.x * (i % 2 == 0 ? -1 : 1), 0.05f, 0.3f);
+		// refilled each frame, they outlive their energy
+		World.Frames(120);
+		Assert.Equal(7, emitter.particles.Length);
 		foreach (Particle q in emitter.particles)
 		{
-			Assert.Equal(q.startEnergy, q.energy);
+			Assert.Equal(q.startEnergy - 1 / 60f, q.energy, 4);
 			Assert.InRange(q.velocity.x, -1.8f, 1.8f);
 			Assert.Equal(0, q.velocity.y);
 		}
@@ -61,11 +58,11 @@ public class EffectTests
 		ParticleSystem child = World.Add<ParticleSystem>("Sparks");
 		child.transform.parent = ps.transform;
 		child.particleCount = 3;
+		ps.loop = false;
+		ps.duration = 1;
 		ps.Play();
 		ps.gameObject.AddComponent<CFX_AutoDestructShuriken>();
-		World.Frames(40);
-		ps.Stop();
-		World.Frames(40);
+		World.Frames(80);
 		Assert.True(ps.gameObject);
 		child.particleCount = 0;
 		World.Frames(31);

@@ -159,6 +159,7 @@ public class HazardTests
 		sp._blade = Blade(-100);
 		sp._bladeVelocity = new Vector3(0, 0, 10);
 		AudioSource launch = sp.m_BladeLaunchSound = sp.gameObject.AddComponent<AudioSource>();
+		launch.clip = new AudioClip { length = 0.5f };
 		World.Frames(61);
 		BuzzSaw b = GameObject.Find("BuzzSawBlade(Clone)").GetComponent<BuzzSaw>();
 		Assert.Equal(new Vector3(0, 0, 5), b.transform.position);
@@ -170,7 +171,6 @@ public class HazardTests
 		Assert.False(b.bHasLaunched);
 		World.Frames(41);
 		Assert.True(b.bHasLaunched && b.GetComponent<MeshCollider>().enabled && launch.isPlaying);
-		launch.Stop();
 		Lvl.P.transform.position = new Vector3(0, 0, 200);
 		World.Frames(61);
 		Assert.Equal(2, Host.Objects.Count(o => o.name == "BuzzSawBlade(Clone)" && o.GetComponent<BuzzSaw>().bHasLaunched));
@@ -297,7 +297,7 @@ public class HazardTests
 		Assert.Equal(new Vector3(4, 4, 4), box.size);
 		Assert.Equal(new Vector3(0, 2, 0), box.center);
 		Assert.True(wind.maxEnergy == 0.8f && wind.minEnergy == 0.8f && fan.m_ObjectsInFan.Count == 1);
-		Assert.Equal(new[] { 1f, 0.3f, 0.9f }, wind.particles.Select(p => p.energy));
+		Assert.Equal(new[] { 1f, 0.3f, 0.9f }.Select(e => e - 1 / 60f), wind.particles.Select(p => p.energy));
 		near.transform.position = new Vector3(50, 0, 4);
 		World.Frames(1);
 		Assert.Equal(7, box.size.y);
@@ -323,11 +323,11 @@ public class HazardTests
 		ps.m_ObjectToHit = crate;
 		World.Frames(1);
 		AudioSource hit = Lvl.G.m_2DSoundEffects["marbleHit"], obj = Lvl.G.m_2DSoundEffects["objectHit"];
+		hit.clip.length = obj.clip.length = 0.1f;
 		float full = 0.5f * MainMenuScript.m_fGlobalEffectsVolume;
 		Host.Collide("Enter", bell, Lvl.R, Vector3.up, new Vector3(40, -25, 3));
 		Assert.True(hit.isPlaying);
 		Assert.Equal(full * 0.5f, hit.volume, 4);
-		hit.Stop();
 		World.Frames(10);
 		Host.Collide("Enter", bell, Lvl.R, Vector3.forward, new Vector3(0, 0, 50));
 		World.Frames(10);
@@ -337,7 +337,6 @@ public class HazardTests
 		Host.Collide("Enter", bell, Lvl.R, Vector3.forward, new Vector3(3, 0, 50));
 		Assert.True(hit.isPlaying);
 		Assert.Equal(full, hit.volume, 4);
-		hit.Stop();
 		World.Frames(20);
 		Host.Trigger("Enter", bell, Lvl.P);
 		Assert.True(hit.isPlaying);
@@ -348,7 +347,6 @@ public class HazardTests
 		World.Frames(20);
 		Host.Collide("Enter", bell, crate, Vector3.up, Vector3.up * 5);
 		Assert.True(obj.isPlaying);
-		obj.Stop();
 		World.Frames(20);
 		crate.AddComponent<Rigidbody>().velocity = Vector3.right * -3;
 		Host.Trigger("Enter", bell, crate);

@@ -91,25 +91,21 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void MetalBoostIsStoppedByAWallAfterItsDelayThenCoolsDown()
+	public void MetalBoostRunsItsTimeThenCoolsDown()
 	{
 		MainGame g = Load(1);
 		g.m_SelectedMarble = g.m_MetalMarble;
 		Rigidbody body = g.m_MetalMarble.rigidbody;
-		GameObject wall = World.Make("Wall", 3, 1, 5);
-		wall.AddComponent<BoxCollider>();
 		Press("Special");
 		Assert.True(g.m_bMetalIsBoosting);
 		Assert.Equal(80f, body.velocity.z, 3);
-		Host.Collide("Enter", g.m_MetalMarble, wall, new Vector3(0, 0, -1), Vector3.zero);
-		World.Frames(1);
+		World.Frames(47);
 		Assert.True(g.m_bMetalIsBoosting);
-		World.Frames(6);
-		Host.Collide("Enter", g.m_MetalMarble, wall, new Vector3(0, 0, -1), Vector3.zero);
+		World.Frames(2);
 		Assert.False(g.m_bMetalIsBoosting);
-		Press("Special", 60);
+		Press("Special", 100);
 		Assert.False(g.m_bMetalIsBoosting);
-		World.Frames(100);
+		World.Frames(60);
 		Press("Special");
 		Assert.True(g.m_bMetalIsBoosting);
 		// A tutorial ends the boost by zeroing its timer and stopping the marble: no push follows

@@ -7,7 +7,11 @@ namespace UnityEngine
 	public class Texture : Object { }
 	public class Texture2D : Texture { }
 	public class Font : Object { }
-	public class AudioClip : Object { }
+	public class AudioClip : Object
+	{
+		/// <summary>Seconds, as the host sets them from the clip.</summary>
+		public float length;
+	}
 
 	public class Shader : Object
 	{
@@ -104,29 +108,40 @@ namespace UnityEngine
 		public float orthographicSize = 2;
 	}
 
+	/// <summary>A source that does not loop stops once its clip's length has passed since Play.</summary>
 	public class AudioSource : Behaviour
 	{
+		private bool m_bPlaying;
+		private float m_fEndTime;
+
 		public AudioClip clip;
 		public float volume = 1;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public bool loop;
+		public bool isPlaying { get { return m_bPlaying && (loop || Time.time < m_fEndTime); } }
+		public void Play() { m_bPlaying = true; m_fEndTime = Time.time + (clip != null ? clip.length : 0); }
+		public void Stop() { m_bPlaying = false; }
 	}
 
+	/// <summary>A system that does not loop stops once its duration has passed since Play.</summary>
 	public class ParticleSystem : Component
 	{
+		private bool m_bPlaying;
+		private float m_fEndTime;
+
 		public bool enableEmission = true;
+		public bool loop = true;
+		public float duration = 5;
 		/// <summary>Live particles, as the host sets them.</summary>
 		public int particleCount;
-		public bool isPlaying { get; private set; }
+		public bool isPlaying { get { return m_bPlaying && (loop || Time.time < m_fEndTime); } }
 
-		public void Play() { isPlaying = true; }
+		public void Play() { m_bPlaying = true; m_fEndTime = Time.time + duration; }
 		public void Play(bool withChildren)
 		{
 			Play();
 			if (withChildren) foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>()) ps.Play();
 		}
-		public void Stop() { isPlaying = false; }
+		public void Stop() { m_bPlaying = false; }
 
 		public bool IsAlive(bool withChildren)
 		{
@@ -143,7 +158,7 @@ namespace UnityEngine
 		public float energy, startEnergy;
 	}
 
-	/// <summary>The legacy emitter: particles read as a copy and written back whole.</summary>
+	/// <summary>The legacy emitter: particles read as a copy and written back whole; they lose energy as time passes and are gone at zero.</summary>
 	public class ParticleEmitter : Component
 	{
 		private List<Particle> m_Particles = new List<Particle>();
@@ -166,6 +181,17 @@ namespace UnityEngine
 		}
 
 		public void ClearParticles() { m_Particles.Clear(); }
+
+		internal void Age(float dt)
+		{
+			for (int i = 0; i < m_Particles.Count; i++)
+			{
+				Particle p = m_Particles[i];
+				p.energy -= dt;
+				m_Particles[i] = p;
+			}
+			m_Particles.RemoveAll(p => p.energy <= 0);
+		}
 	}
 
 	public class GUIStyleState
