@@ -5,7 +5,7 @@ using UnityEngine;
 public static class LevelScene
 {
 	static readonly string[] s_Sounds = { "wind", "fire", "electric", "crateHit", "rubberLand", "buttonRelease", "buttonPress",
-		"waterSplash", "checkpointAll", "checkpointOne", "woodFenceBreak", "trapDoorOpen" };
+		"waterSplash", "checkpointAll", "checkpointOne", "woodFenceBreak", "trapDoorOpen", "marbleHit", "objectHit" };
 	static readonly string[] s_Effects = { "ElectricBall", "Thunderbolt", "waterSplashUp",
 		"CheckpointEffect_Paper", "CheckpointEffect_Rubber", "CheckpointEffect_Metal" };
 
@@ -42,8 +42,12 @@ public static class LevelScene
 		game.m_MarbleFollowCam = followCam;
 		game.m_MenuGUISkin = new GUISkin();
 		game.m_fCurrentLevelLowPoint = -20;
+		SoundsAndEffects(root);
+	}
 
-		// The level's 2D sounds and effects sit under the manager, found by clip and object name
+	/// <summary>The level's 2D sounds and effects, under the manager, which finds them by clip and object name.</summary>
+	public static void SoundsAndEffects(GameObject root)
+	{
 		foreach (string clip in s_Sounds)
 		{
 			AudioSource source = Child(root, clip + "Sound").AddComponent<AudioSource>();

@@ -19,20 +19,7 @@ static class Lvl
 	static void Scene(int level)
 	{
 		G = World.Add<MainGame>("MainGame");
-		foreach (string s in "wind fire electric crateHit rubberLand waterSplash buttonPress buttonRelease checkpointOne checkpointAll trapDoorOpen woodFenceBreak marbleHit objectHit".Split(' '))
-		{
-			AudioSource a = Under(G.gameObject, World.Make(s)).AddComponent<AudioSource>();
-			a.clip = new AudioClip { name = s, length = 1 };
-			a.volume = 0.5f;
-			a.loop = s == "wind" || s == "fire" || s == "electric";
-		}
-		foreach (string s in "waterSplashUp ElectricBall Thunderbolt CheckpointEffect_Paper CheckpointEffect_Rubber CheckpointEffect_Metal".Split(' '))
-		{
-			ParticleSystem ps = Under(G.gameObject, World.Make(s)).AddComponent<ParticleSystem>();
-			ps.loop = s == "ElectricBall";
-			ps.duration = 2;
-		}
-		Under(G.gameObject, World.Make("waterSplashMedium")).AddComponent<ParticleEmitter>();
+		LevelScene.SoundsAndEffects(G.gameObject);
 		G.m_MarbleFollowCam = World.Make("FollowCam");
 		G.m_PaperMarble = P = Marble("Paper", 0);
 		G.m_RubberMarble = R = Marble("Rubber", 10);
