@@ -27,8 +27,8 @@ public class SingleFanController : MonoBehaviour
         m_FanScript.m_bIsActive = true;
         if (m_bDoCameraPan)
         {
-            // Player movement, swapping and specials stay locked until the timer runs out. Leaving
-            // the button early does not unlock them here.
+            // Player movement, swapping and specials stay locked until the timer runs out or the
+            // button is left.
             MainGame.GetInstance().m_bCanMove = false;
             MainGame.GetInstance().m_bCanSwap = false;
             MainGame.GetInstance().m_bCanUseSpecial = false;
@@ -54,5 +54,16 @@ public class SingleFanController : MonoBehaviour
     void ButtonOnExit()
     {
         m_FanScript.m_bIsActive = false;
+        // Leaving the button during a pan ends it and gives control back, and the pan does not
+        // run again.
+        if (m_bDoCameraPan && m_fCameraPanTimer < 3)
+        {
+            m_fCameraPanTimer = 2;
+            m_bDoCameraPan = false;
+            GameObject.Find("Main Camera").GetComponent<MouseOrbit>().m_bFollowMarble = true;
+            MainGame.GetInstance().m_bCanMove = true;
+            MainGame.GetInstance().m_bCanSwap = true;
+            MainGame.GetInstance().m_bCanUseSpecial = true;
+        }
     }
 }

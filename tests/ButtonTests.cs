@@ -76,9 +76,10 @@ public class ButtonTests
 		y.m_Object = World.Add<MoveObjectOnY>("Gate Y").gameObject;
 		SingleRotateZController z = Button<SingleRotateZController>("Button Z");
 		z.m_Object = World.Add<RotateObjectOnZ>("Wheel Z").gameObject;
-		SingleFanController f = Button<SingleFanController>("Button Fan");
+		SingleFanController f = Button<SingleFanController>("Button Fan"), f2 = Button<SingleFanController>("Button Fan 2");
 		f.m_Fan = World.Add<BaseFanScript>("Fan").gameObject;
-		x.m_bDoCameraPan = y.m_bDoCameraPan = z.m_bDoCameraPan = f.m_bDoCameraPan = true;
+		f2.m_Fan = World.Add<BaseFanScript>("Fan 2").gameObject;
+		x.m_bDoCameraPan = y.m_bDoCameraPan = z.m_bDoCameraPan = f.m_bDoCameraPan = f2.m_bDoCameraPan = true;
 		World.Frames(1);
 		// 1.8 real seconds, here at half speed
 		Time.timeScale = 0.5f;
@@ -110,6 +111,12 @@ public class ButtonTests
 		World.Frames(170);
 		Panning(game, f.m_Fan, true);
 		World.Frames(15);
+		Panning(game, marble, false);
+		Touch("Enter", f2);
+		World.Frames(30);
+		Panning(game, f2.m_Fan, true);
+		Touch("Exit", f2);
+		World.Frames(1);
 		Panning(game, marble, false);
 	}
 
