@@ -141,6 +141,7 @@ public class BuzzSaw : MonoBehaviour
 				base.rigidbody.drag = 0f;
 				base.rigidbody.angularDrag = 0.05f;
 				base.rigidbody.useGravity = true;
+				base.rigidbody.isKinematic = false;
 				base.rigidbody.constraints = RigidbodyConstraints.None;
 				this.bHasCollided = true;
 				this.gameObject.GetComponentInChildren<SawRotator>().enabled = false;
@@ -149,7 +150,6 @@ public class BuzzSaw : MonoBehaviour
 				{
 					// The metal marble knocks the blade along vImpactVelocity, which the spawner
 					// sets.
-					base.rigidbody.isKinematic = false;
 					base.rigidbody.velocity = this.vImpactVelocity;
 				}
 

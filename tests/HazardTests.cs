@@ -158,6 +158,7 @@ public class HazardTests
 		BuzzSawSpawner sp = World.Add<BuzzSawSpawner>("Spawner", 0, 0, 5);
 		sp._blade = Blade(-100);
 		sp._bladeVelocity = new Vector3(0, 0, 10);
+		sp.bCanHitMagnet = true;
 		AudioSource launch = sp.m_BladeLaunchSound = sp.gameObject.AddComponent<AudioSource>();
 		launch.clip = new AudioClip { length = 0.5f };
 		World.Frames(61);
@@ -170,7 +171,10 @@ public class HazardTests
 		Assert.Equal(Vector3.one * 3, b.transform.localScale);
 		Assert.False(b.bHasLaunched);
 		World.Frames(41);
-		Assert.True(b.bHasLaunched && b.GetComponent<MeshCollider>().enabled && launch.isPlaying);
+		Assert.True(b.bHasLaunched && b.GetComponent<MeshCollider>().enabled && launch.isPlaying && b.rigidbody.isKinematic);
+		// any hit after launch drops the blade, not only the metal marble's
+		Host.Collide("Enter", b.gameObject, Lvl.Obj("Crate"), Vector3.forward, Vector3.zero);
+		Assert.False(b.rigidbody.isKinematic);
 		Lvl.P.transform.position = new Vector3(0, 0, 200);
 		World.Frames(61);
 		Assert.Equal(2, Host.Objects.Count(o => o.name == "BuzzSawBlade(Clone)" && o.GetComponent<BuzzSaw>().bHasLaunched));
@@ -309,6 +313,11 @@ public class HazardTests
 		// the closest blocker cuts the fan, whatever the order they are listed in
 		foreach (float z in new[] { 5f, 5.4f, 5.2f }) Lvl.Obj("Crate", 0, 0, z).AddComponent<ObjectBlockWind>();
 		World.Frames(1);
+		Assert.Equal(5, box.size.y);
+		// and so does a fan that blows along x
+		fan.transform.rotation = Quaternion.Euler(0, 0, -90);
+		foreach (GameObject c in Host.Objects.Where(o => o.name == "Crate" && o.transform.position.x == 0)) c.transform.position = new Vector3(c.transform.position.z, 0, 0);
+		World.Frames(2);
 		Assert.Equal(5, box.size.y);
 	}
 
