@@ -381,6 +381,7 @@ public class MainMenuScript : MonoBehaviour {
 		UIEventListener.Get(GameObject.Find("AAQualityBackButton")).onClick += ChangeAAQualityText;
 		UIEventListener.Get(GameObject.Find("AAQualityForwardButton")).onClick += ChangeAAQualityText;
 
+		m_LevelParTimes.Clear();
 		m_LevelNames.Add("Hello World"); m_LevelParTimes.Add(11.50f);
 		m_LevelNames.Add("Time to Bounce"); m_LevelParTimes.Add(9.25f);
 		m_LevelNames.Add("Real Danger"); m_LevelParTimes.Add(11.00f);

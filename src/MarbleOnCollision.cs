@@ -706,7 +706,7 @@ public class MarbleOnCollision : MonoBehaviour {
 				m_MainGameInstance.m_bRubberAtEnd = true;
 				m_GlowScript.hilite = true;
 				Color tmpColor = Color.white;
-				tmpColor.b = 211;
+				tmpColor.b = 211f / 255f;
 				m_GlowScript.color = tmpColor;
 			}
 			else if(m_bIsMetal)

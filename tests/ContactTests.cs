@@ -231,7 +231,7 @@ public class ContactTests
 		Host.Trigger("Enter", Lvl.R, end);
 		Host.Trigger("Enter", Lvl.P, end);
 		Assert.True(g.m_bRubberAtEnd && glow.hilite && g.m_bPaperAtEnd && Lvl.P.GetComponent<Glow>().hilite);
-		Assert.Equal(211, glow.color.b);
+		Assert.Equal(211f / 255f, glow.color.b);
 		Host.Trigger("Exit", Lvl.R, end);
 		Assert.False(g.m_bRubberAtEnd || glow.hilite);
 	}
