@@ -91,18 +91,8 @@ public class ButtonTests
 		Touch("Exit", x);
 		Time.timeScale = 1;
 		// leaving ends the pan at once, and it does not run again
-		Touch("Enter", y);
-		World.Frames(30);
-		Panning(game, y.m_Object, true);
-		Touch("Exit", y);
-		World.Frames(1);
-		Panning(game, marble, false);
-		Touch("Enter", y, z);
-		World.Frames(30);
-		Panning(game, z.m_Object, true);
-		Touch("Exit", y, z);
-		World.Frames(1);
-		Panning(game, marble, false);
+		LeaveMidPan(game, y.m_Object, y);
+		LeaveMidPan(game, z.m_Object, y, z);
 		Touch("Enter", z);
 		World.Frames(1);
 		Panning(game, marble, false);
@@ -112,12 +102,17 @@ public class ButtonTests
 		Panning(game, f.m_Fan, true);
 		World.Frames(15);
 		Panning(game, marble, false);
-		Touch("Enter", f2);
+		LeaveMidPan(game, f2.m_Fan, f2);
+	}
+
+	static void LeaveMidPan(MainGame game, GameObject target, params Component[] buttons)
+	{
+		Touch("Enter", buttons);
 		World.Frames(30);
-		Panning(game, f2.m_Fan, true);
-		Touch("Exit", f2);
+		Panning(game, target, true);
+		Touch("Exit", buttons);
 		World.Frames(1);
-		Panning(game, marble, false);
+		Panning(game, game.m_RubberMarble, false);
 	}
 
 	static Transform Tile(string group)
