@@ -23,7 +23,7 @@ public class BreakableFence : MonoBehaviour
 
 	private List<Transform> allFragments = new List<Transform>();
 
-	private Transform fragmentd;
+	private Transform fragmentRoot;
 
 	public bool cantBoostThrough = false;
 
@@ -59,7 +59,7 @@ public class BreakableFence : MonoBehaviour
 		    // out of the level.
 		    if (allFragments.Count == 0)
 		    {
-		        Destroy(fragmentd.gameObject);
+		        Destroy(fragmentRoot.gameObject);
                 Destroy(transform.gameObject);
 		    }
 		}
@@ -139,11 +139,11 @@ public class BreakableFence : MonoBehaviour
 	    // Fragments are spawned only once; triggerBreak sets broken after this returns.
 	    if (!broken)
 	    {
-	        this.fragmentd = (Transform) Instantiate(this.fragments, transform.position, transform.rotation);
+	        this.fragmentRoot = (Transform) Instantiate(this.fragments, transform.position, transform.rotation);
 	        // Layer 2 is Unity's Ignore Raycast layer.
-	        this.fragmentd.gameObject.layer = 2;
-	        this.fragmentd.localScale = transform.localScale;
-	        foreach (Transform fragment in this.fragmentd.FindChild("fragments"))
+	        this.fragmentRoot.gameObject.layer = 2;
+	        this.fragmentRoot.localScale = transform.localScale;
+	        foreach (Transform fragment in this.fragmentRoot.FindChild("fragments"))
 	        {
 	            this.allFragments.Add(fragment);
 	            this.counter++;
@@ -175,7 +175,7 @@ public class BreakableFence : MonoBehaviour
 	        this.removeColliders();
 	        if (this.timer > this.waitForDestroy)
 	        {
-	            Destroy(fragmentd.gameObject);
+	            Destroy(fragmentRoot.gameObject);
 	            Destroy(transform.gameObject);
 	        }
 	    }
@@ -183,13 +183,12 @@ public class BreakableFence : MonoBehaviour
 
 	private void removeColliders()
 	{
-		float num = MainGame.GetInstance().m_fCurrentLevelLowPoint;
-		foreach (Transform t in fragmentd.FindChild("fragments"))
+		float lowPoint = MainGame.GetInstance().m_fCurrentLevelLowPoint;
+		foreach (Transform t in fragmentRoot.FindChild("fragments"))
 		{
-			Vector3 vector = t.transform.position;
 			// Fragments more than 25 below the level's low point are removed. With a low point of
 			// -10, that is below -35.
-			if (vector.y < num - 25f)
+			if (t.position.y < lowPoint - 25f)
 			{
 				allFragments.Remove(t);
 				Destroy(t.gameObject);
@@ -201,11 +200,10 @@ public class BreakableFence : MonoBehaviour
     {
         if (timer > waitForRemoveCollider)
         {
-            float num = MainGame.GetInstance().m_fCurrentLevelLowPoint;
-            foreach (Transform t in fragmentd.FindChild("fragments"))
+            float lowPoint = MainGame.GetInstance().m_fCurrentLevelLowPoint;
+            foreach (Transform t in fragmentRoot.FindChild("fragments"))
             {
-                Vector3 vector = t.transform.position;
-                if (vector.y < num)
+                if (t.position.y < lowPoint)
                 {
                     Destroy(t.GetComponent<Collider>());
                 }

@@ -14,7 +14,7 @@ public class SawRotator : MonoBehaviour
 		if (!MainGame.GetInstance().m_bIsPaused)
 		{
 			// Spins about local X at speed degrees per unscaled second; frozen while paused.
-			base.transform.Rotate(Vector3.right * (float)this.speed * (Time.deltaTime / Time.timeScale));
+			base.transform.Rotate(Vector3.right * this.speed * (Time.deltaTime / Time.timeScale));
 		}
 	}
 }
