@@ -1093,50 +1093,50 @@ public class MainMenuScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Turns a time in seconds into "MM:SS.hh". fSeconds holds the minute count, iMilliseconds the
+	/// Turns a time in seconds into "MM:SS.hh". fMinutes holds the minute count, iSeconds the
 	/// whole seconds within the minute, and fFractionals the hundredths. Example: 75.5 gives 1.258
 	/// minutes, 75 % 60 = 15 seconds and 7550 % 100 = 50 hundredths, so the result is "01:15.50".
 	/// An input of 11.5 gives "00:11.50".
 	/// </summary>
 	public static string FormatLevelTime(float time) {
+		// figure out the minutes
 		// figure out the seconds
-		// figure out the amount of milliseconds
-		float fSeconds = (time/60.0f)%60.0f;
-		int iMilliseconds = (int)time%60;
+		float fMinutes = (time/60.0f)%60.0f;
+		int iSeconds = (int)time%60;
 		float fFractionals = (time*100.0f)%100.0f;
 		
 		string sMinutes = string.Empty;
 		string sSeconds = string.Empty;
-		string sMilliseconds = string.Empty;
+		string sHundredths = string.Empty;
 
-		if(fSeconds<10.0f) {
+		if(fMinutes<10.0f) {
 			// Only the first character of the minute value's text is kept, so 1.258 becomes "01:".
 			// From ten minutes on, the first two characters are used instead.
-			sMinutes = "0" + fSeconds.ToString().Substring(0,1) + ":";
+			sMinutes = "0" + fMinutes.ToString().Substring(0,1) + ":";
 		}
 		else {
-			sMinutes = fSeconds.ToString().Substring(0,2) + ":";
+			sMinutes = fMinutes.ToString().Substring(0,2) + ":";
 		}
 		
 		// Pads the seconds to two digits, so 7 becomes "07.".
-		if(iMilliseconds<10) {
-			sSeconds = "0" + iMilliseconds.ToString() + ".";
+		if(iSeconds<10) {
+			sSeconds = "0" + iSeconds.ToString() + ".";
 		}
 		else {
-			sSeconds = iMilliseconds.ToString() + ".";
+			sSeconds = iSeconds.ToString() + ".";
 		}
 		
 		// Keeps two characters of the hundredths text. Values under ten are then padded, so 5.3
 		// becomes "05".
-		sMilliseconds = fFractionals.ToString();
-		if(sMilliseconds.Length>1) {
-			sMilliseconds = fFractionals.ToString().Substring(0,2);
+		sHundredths = fFractionals.ToString();
+		if(sHundredths.Length>1) {
+			sHundredths = fFractionals.ToString().Substring(0,2);
 		}
 		if(fFractionals<10.0f) {
-			sMilliseconds = "0" + fFractionals.ToString().Substring(0,1);
+			sHundredths = "0" + fFractionals.ToString().Substring(0,1);
 		}
 
-		return sMinutes + sSeconds + sMilliseconds;
+		return sMinutes + sSeconds + sHundredths;
 	}
 
 	void ExitButtonClicked () {
